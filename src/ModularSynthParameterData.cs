@@ -15,6 +15,6 @@ namespace Fabric
         public string _name;
 
         [SerializeField]
-        public object _value;
+        public float _value;
     }
 }
